@@ -274,7 +274,7 @@ public class BBS_leaveword : System.Web.UI.Page
         UpPage = (currpage + 1);
         if (objPds.PageCount <= currpage)
         {
-            UpPage =Gdv.PageCount;
+            UpPage =objPds.PageCount;
             this.Downpage.Enabled = false;
         }
         else

@@ -1,0 +1,84 @@
+#!/bin/bash
+# Serves a fresh copy of the guestbook with a new database on a loopback port and drives it with curl as a browser
+# would: GET, then postbacks carrying __VIEWSTATE and __EVENTVALIDATION. Ends with "N passed, N failed".
+cd "$(dirname "$0")/.."
+T=$(mktemp -d)
+cp -rL src "$T/site" && rm -f "$T/site/App_Data/"*.db
+export SITE=$T/site PORT=${TEST_PORT:-8181}
+./start > "$T/start.log" 2>&1 &
+SERVER=$!
+trap 'kill $SERVER; wait $SERVER; rm -rf "$T"' EXIT
+U=http://127.0.0.1:$PORT/Guestbook
+DB=$T/site/App_Data/guestbook.db
+for i in $(seq 120); do curl -sf -o /dev/null "$U/Default.aspx" && break; sleep 1; done
+passed=0 failed=0
+
+check() { # name, then an extended pattern the page must hold; !pattern: must not hold
+    if [ "${2:0:1}" = "!" ]; then ! grep -qzE -- "${2:1}" <<< "$PAGE"; else grep -qzE -- "$2" <<< "$PAGE"; fi \
+        && passed=$((passed + 1)) || { failed=$((failed + 1)); echo "FAIL: $1"; }
+}
+browse() { # a new browser, with its own cookies
+    JAR=$(mktemp -p "$T")
+}
+get() {
+    PAGE=$(curl -sL -b "$JAR" -c "$JAR" "$U/$1")
+    URL=$U/$1
+}
+field() {
+    grep -o "id=\"$1\" value=\"[^\"]*\"" <<< "$PAGE" | sed 's/.*value="//; s/"$//'
+}
+post() { # the form of the page last read, with these fields
+    local args=() f
+    for f in __VIEWSTATE __EVENTVALIDATION HdnCateID HdnGID; do args+=(--data-urlencode "$f=$(field $f)"); done
+    for f in "$@"; do args+=(--data-urlencode "$f"); done
+    PAGE=$(curl -sL -b "$JAR" -c "$JAR" "$URL" "${args[@]}")
+}
+
+sqlite3 "$DB" "insert into UserInfo (UserName) values ('alice');
+    with recursive n(i) as (select 1 union all select i + 1 from n where i < 12)
+    insert into GuestBook (CateID, ParentID, UserID, Title, GDate) select 1 + i % 2, 0, 0, 'msg' || i, datetime('now') from n;
+    with recursive n(i) as (select 1 union all select i + 1 from n where i < 21)
+    insert into GuestBook (CateID, ParentID, UserID, TContent, GDate) select 2, 1, 1, 'reply' || i, datetime('now') from n;
+    update GuestBook set Title = 'O&#39;Neil says hi' where GID = 5;"
+browse
+
+get Default.aspx
+check "list: all categories" '当前分类：</b>全部留言'
+check "list: newest first, 10 a page" "$(seq -s '.*' -f 'GID=%g"' 12 -1 3)"
+check "list: replies left out" 'Allnum">12<'
+check "list: category name through GetCate" 'msg11</a></td><td>会员留言'
+get Default.aspx?CurrentPage=2
+check "list: page 2" 'GID=2".*GID=1".*Currentpage=2&CateID=0>下一页'
+check "list: page 2 holds no page 1" '!GID=3"'
+
+get Default.aspx?CateID=2
+check "category: its name" '当前分类：</b>会员留言'
+check "category: its messages only" 'Allnum">6<'
+check "category: the post form is fixed to it" 'LblCateName">会员留言<'
+
+get Default.aspx
+post __EVENTTARGET=DropDownList1 DropDownList1=2
+check "page drop-down: goes to page 2" 'Nowpage">2<'
+
+get Default.aspx
+post Button1=搜索 "txtName=O'Neil"
+check "search: by title words with a quote" 'GID=5">O&#39;Neil says hi</a>.*Allnum">1<'
+get Default.aspx
+post Button1=搜索 txtID=7
+check "search: by ID" 'GID=7".*Allnum">1<'
+get Default.aspx?CateID=1
+post Button1=搜索 txtID=7
+check "search: inside the category only" 'Allnum">0<'
+
+get GuestShow.aspx?GID=1
+check "read: the message" '<h4>msg1</h4>'
+check "read: replies with their authors" 'reply1</p>.*作者：alice'
+get "GuestShow.aspx?GID=1&p=2"
+check "read: second page of replies" 'reply20</p>.*reply21</p>.*第2/2页'
+get GuestShow.aspx?GID=abc
+check "read: GID not a number" '留言ID不正确！'
+get GuestShow.aspx?GID=999
+check "read: GID not stored" '留言信息不存在！'
+
+echo "$passed passed, $failed failed"
+[ "$failed" = 0 ]
