@@ -25,13 +25,21 @@ get() {
     URL=$U/$1
 }
 field() {
-    grep -o "id=\"$1\" value=\"[^\"]*\"" <<< "$PAGE" | sed 's/.*value="//; s/"$//'
+    grep -o "name=\"$1\"[^>]*value=\"[^\"]*\"" <<< "$PAGE" | sed 's/.*value="//; s/"$//'
 }
 post() { # the form of the page last read, with these fields
     local args=() f
     for f in __VIEWSTATE __EVENTVALIDATION HdnCateID HdnGID; do args+=(--data-urlencode "$f=$(field $f)"); done
     for f in "$@"; do args+=(--data-urlencode "$f"); done
     PAGE=$(curl -sL -b "$JAR" -c "$JAR" "$URL" "${args[@]}")
+}
+submit() { # the form of page $1 with the code read off its image, again while the read is wrong
+    for i in 1 2 3 4 5; do
+        get "$1"
+        curl -s -b "$JAR" -c "$JAR" -o "$T/code.png" "$U/../Common/ValidateCode.ashx"
+        post "TxtValidateCode=$(tesseract "$T/code.png" - --psm 7 -c tessedit_char_whitelist=0123456789 2> /dev/null)" "${@:2}"
+        grep -q 验证码不正确 <<< "$PAGE" || break
+    done
 }
 
 sqlite3 "$DB" "insert into UserInfo (UserName) values ('alice');
@@ -79,6 +87,29 @@ get GuestShow.aspx?GID=abc
 check "read: GID not a number" '留言ID不正确！'
 get GuestShow.aspx?GID=999
 check "read: GID not stored" '留言信息不存在！'
+
+browse
+get Default.aspx
+post EBtnSubmit2=发表留言 DDLCate=1 TxtTTitle=uncoded TxtValidateCode=1234
+check "post: no code fetched" '验证码无效'
+get Default.aspx
+curl -s -b "$JAR" -c "$JAR" -o /dev/null "$U/../Common/ValidateCode.ashx"
+post EBtnSubmit2=发表留言 DDLCate=1 TxtTTitle=miscoded TxtValidateCode=abcd
+check "post: wrong code" '验证码不正确'
+submit Default.aspx EBtnSubmit2=发表留言 DDLCate=1 "TxtTTitle=<b>bold</b> news" TxtTContent=hi
+check "post: listed in the chosen category, HTML as text" '当前分类：</b>留言建议.*&lt;b&gt;bold&lt;/b&gt; news'
+check "post: nothing stored for a wrong or missing code" '!uncoded|miscoded'
+submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
+check "post: a guest is sent to sign in where NeedLog is 1" "location.href='/User/Login.aspx'"
+submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=guest
+check "reply: a guest is refused" '登陆后才能发表留言'
+get ../User/Login.aspx
+post BtnLogin=登录 TxtUserName=bob
+check "sign-in: back to the guestbook" '当前分类：</b>全部留言'
+submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
+check "post: a signed-in user posts where NeedLog is 1" '当前分类：</b>会员留言.*>members</a>'
+submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=answer
+check "reply: shown with its author" 'answer</p>.*作者：bob'
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="BBS_leaveword" %>
+<%@ Page Language="C#" Inherits="BBS_leaveword" ValidateRequest="false" %>
 <html>
 <head><meta charset="utf-8" /><title>留言本</title></head>
 <body>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="BBS_GuestShow" %>
+<%@ Page Language="C#" Inherits="BBS_GuestShow" ValidateRequest="false" %>
 <html>
 <head><meta charset="utf-8" /><title>查看留言</title></head>
 <body>
