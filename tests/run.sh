@@ -110,6 +110,10 @@ submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
 check "post: a signed-in user posts where NeedLog is 1" '当前分类：</b>会员留言.*>members</a>'
 submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=answer
 check "reply: shown with its author" 'answer</p>.*作者：bob'
+sed -i 's/"OpenMessage" value="0"/"OpenMessage" value="1"/' "$SITE/Web.config"
+browse
+submit Default.aspx EBtnSubmit2=发表留言 DDLCate=1 TxtTTitle=open
+check "post: a guest is sent to sign in from the all view where OpenMessage is 1" "location.href='/User/Login.aspx'"
 
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]
