@@ -27,14 +27,14 @@ namespace EvreTix.Common
             }
             string html = showTotal ? "共" + total + unit + " " : "";
             html += "第" + page + "/" + pageCount + "页 ";
-            html += PageLink("首页", 1) + PageLink("上一页", page > 1 ? page - 1 : 1);
-            html += PageLink("下一页", page < pageCount ? page + 1 : pageCount) + PageLink("尾页", pageCount);
+            NameValueCollection query = HttpUtility.ParseQueryString(HttpContext.Current.Request.Url.Query);
+            html += PageLink(query, "首页", 1) + PageLink(query, "上一页", page > 1 ? page - 1 : 1);
+            html += PageLink(query, "下一页", page < pageCount ? page + 1 : pageCount) + PageLink(query, "尾页", pageCount);
             return html;
         }
 
-        private static string PageLink(string text, int page)
+        private static string PageLink(NameValueCollection query, string text, int page)
         {
-            NameValueCollection query = HttpUtility.ParseQueryString(HttpContext.Current.Request.Url.Query);
             query["p"] = page.ToString();
             return "<a href=\"?" + HttpUtility.HtmlAttributeEncode(query.ToString()) + "\">" + text + "</a> ";
         }
