@@ -111,6 +111,7 @@ check "post: a signed-in user posts where NeedLog is 1" '当前分类：</b>会�
 submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=answer
 check "reply: shown with its author" 'answer</p>.*作者：bob'
 sed -i 's/"OpenMessage" value="0"/"OpenMessage" value="1"/' "$SITE/Web.config"
+for i in $(seq 30); do grep -q "Change: Web.config" "$T/start.log" && break; sleep 1; done
 browse
 submit Default.aspx EBtnSubmit2=发表留言 DDLCate=1 TxtTTitle=open
 check "post: a guest is sent to sign in from the all view where OpenMessage is 1" "location.href='/User/Login.aspx'"
