@@ -71,9 +71,9 @@ check "page drop-down: goes to page 2" 'Nowpage">2<'
 get Default.aspx
 post Button1=搜索 "txtName=O'Neil"
 check "search: by title words with a quote" 'GID=5">O&#39;Neil says hi</a>.*Allnum">1<'
-get Default.aspx
+get "Default.aspx?Currentpage=0&CateID=0"
 post Button1=搜索 txtID=7
-check "search: by ID" 'GID=7".*Allnum">1<'
+check "search: by ID, after the all view's 首页 link" 'GID=7".*Allnum">1<'
 get Default.aspx?CateID=1
 post Button1=搜索 txtID=7
 check "search: inside the category only" 'Allnum">0<'

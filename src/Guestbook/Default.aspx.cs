@@ -210,7 +210,7 @@ public class BBS_leaveword : System.Web.UI.Page
     protected void Button1_Click(object sender, EventArgs e)
     {
         string strWhere = "";
-        if (Request.QueryString["CateID"] != null)
+        if (DataConverter.CLng(Request.QueryString["CateID"]) > 0)
         {
             strWhere += " and CateID=" + DataConverter.CLng(Request.QueryString["CateID"]);
         }
