@@ -52,6 +52,7 @@ browse
 
 get Default.aspx
 check "list: all categories" '当前分类：</b>全部留言'
+check "list: page 1 chosen in the drop-down" 'selected="selected" value="1"'
 check "list: newest first, 10 a page" "$(seq -s '.*' -f 'GID=%g"' 12 -1 3)"
 check "list: replies left out" 'Allnum">12<'
 check "list: category name through GetCate" 'msg11</a></td><td>会员留言'
@@ -77,6 +78,10 @@ check "search: by ID, after the all view's 首页 link" 'GID=7".*Allnum">1<'
 get Default.aspx?CateID=1
 post Button1=搜索 txtID=7
 check "search: inside the category only" 'Allnum">0<'
+sqlite3 "$DB" "insert into GuestBook (CateID, ParentID, UserID, Title, GDate) select 1, 0, 0, 'more', datetime('now') from GuestBook where GID <= 10"
+get Default.aspx?CurrentPage=3
+post Button1=搜索 txtName=msg DropDownList1=3
+check "search: from page 3, a result of 2 pages shows its last" 'GID=1".*Allnum">11<'
 
 get GuestShow.aspx?GID=1
 check "read: the message" '<h4>msg1</h4>'

@@ -248,7 +248,7 @@ public class BBS_leaveword : System.Web.UI.Page
         {
             if (dd.Rows.Count > objPds.PageSize)
             {
-                Shiwei = System.Convert.ToInt32(Request.Form["DropDownList1"]);
+                Shiwei = Math.Min(System.Convert.ToInt32(Request.Form["DropDownList1"]), (dd.Rows.Count + objPds.PageSize - 1) / objPds.PageSize);
             }
             else
             {
@@ -304,7 +304,7 @@ public class BBS_leaveword : System.Web.UI.Page
         {
             DropDownList1.Items.Add(new ListItem(i.ToString(), i.ToString()));
         }
-        DropDownList1.SelectedValue = Shiwei.ToString();
+        DropDownList1.SelectedValue = currpage.ToString();
     }
 
     protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
