@@ -104,6 +104,8 @@ check "post: wrong code" '验证码不正确'
 submit Default.aspx EBtnSubmit2=发表留言 DDLCate=1 "TxtTTitle=<b>bold</b> news" TxtTContent=hi
 check "post: listed in the chosen category, HTML as text" '当前分类：</b>留言建议.*&lt;b&gt;bold&lt;/b&gt; news'
 check "post: nothing stored for a wrong or missing code" '!uncoded|miscoded'
+PAGE=$(sqlite3 "$DB" "select '[' || IP || ']' from GuestBook where TContent = 'hi'")
+check "post: stored with the poster's IP" '\[127\.0\.0\.1\]'
 submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
 check "post: a guest is sent to sign in where NeedLog is 1" "location.href='/User/Login.aspx'"
 submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=guest

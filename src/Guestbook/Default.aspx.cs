@@ -193,7 +193,7 @@ public class BBS_leaveword : System.Web.UI.Page
             model.TContent = BaseClass.CheckInjection(TxtTContent.Value);
             model.GDate = System.DateTime.Now;
             string TemName = "";
-            IPAddress[] hostIPs = Dns.GetHostByName(Dns.GetHostName()).AddressList;
+            IPAddress[] hostIPs = Dns.GetHostAddresses(Request.UserHostAddress);
             for (int i = 0; i < hostIPs.Length; i++)
             {
                 TemName = TemName + hostIPs[i].ToString();
