@@ -37,7 +37,8 @@ submit() { # the form of page $1 with the code read off its image, again while t
     for i in 1 2 3 4 5; do
         get "$1"
         curl -s -b "$JAR" -c "$JAR" -o "$T/code.png" "$U/../Common/ValidateCode.ashx"
-        post "TxtValidateCode=$(tesseract "$T/code.png" - --psm 7 -c tessedit_char_whitelist=0123456789 2> /dev/null)" "${@:2}"
+        CODE=$(tesseract "$T/code.png" - --psm 7 -c tessedit_char_whitelist=0123456789 2> /dev/null)
+        post "TxtValidateCode=$CODE" "${@:2}"
         grep -q 验证码不正确 <<< "$PAGE" || break
     done
 }
@@ -106,6 +107,9 @@ check "post: listed in the chosen category, HTML as text" '当前分类：</b>�
 check "post: nothing stored for a wrong or missing code" '!uncoded|miscoded'
 PAGE=$(sqlite3 "$DB" "select '[' || IP || ']' from GuestBook where TContent = 'hi'")
 check "post: stored with the poster's IP" '\[127\.0\.0\.1\]'
+get Default.aspx
+post EBtnSubmit2=发表留言 DDLCate=1 TxtTTitle=reused "TxtValidateCode=$CODE"
+check "post: a used code is refused" '验证码无效'
 submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
 check "post: a guest is sent to sign in where NeedLog is 1" "location.href='/User/Login.aspx'"
 submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=guest
@@ -117,6 +121,9 @@ submit Default.aspx?CateID=2 EBtnSubmit2=发表留言 TxtTTitle=members
 check "post: a signed-in user posts where NeedLog is 1" '当前分类：</b>会员留言.*>members</a>'
 submit GuestShow.aspx?GID=2 Button1=发表回复 TxtContents=answer
 check "reply: shown with its author" 'answer</p>.*作者：bob'
+get GuestShow.aspx?GID=2
+post Button1=发表回复 TxtContents=again "TxtValidateCode=$CODE"
+check "reply: a used code is refused" '验证码无效'
 sed -i 's/"OpenMessage" value="0"/"OpenMessage" value="1"/' "$SITE/Web.config"
 for i in $(seq 30); do grep -q "Change: Web.config" "$T/start.log" && break; sleep 1; done
 browse

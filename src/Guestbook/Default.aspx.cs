@@ -145,6 +145,7 @@ public class BBS_leaveword : System.Web.UI.Page
             string strValite = "";
             if (Session["ValidateCode"] != null)
                 strValite = Session["ValidateCode"].ToString();
+            Session.Remove("ValidateCode");
             if (String.IsNullOrEmpty(strValite))
                 function.WriteErrMsg("<li>验证码无效，请刷新验证码</li>", "/Guestbook/Default.aspx?CateID=" + HdnCateID.Value);
             if (String.Compare(TxtValidateCode.Text.Trim(), strValite, true) != 0)

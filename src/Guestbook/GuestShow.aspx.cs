@@ -79,6 +79,7 @@ public class BBS_GuestShow : System.Web.UI.Page
             string strValite = "";
             if (Session["ValidateCode"] != null)
                 strValite = Session["ValidateCode"].ToString();
+            Session.Remove("ValidateCode");
             if (String.IsNullOrEmpty(strValite))
                 function.WriteErrMsg("<li>验证码无效，请刷新验证码</li>", "/Guestbook/GuestShow.aspx?GID=" + HdnGID.Value);
             if (String.Compare(TxtValidateCode.Text.Trim(), strValite, true) != 0)
