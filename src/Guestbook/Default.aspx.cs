@@ -134,8 +134,7 @@ public class BBS_leaveword : System.Web.UI.Page
 
     public string GetCate(string CateID)
     {
-        string sCateID = B_GuestBook.GetCate(DataConverter.CLng(CateID)).CateName;
-        return sCateID;
+        return B_GuestBook.GetCate(DataConverter.CLng(CateID)).CateName;
     }
 
     protected void EBtnSubmit_Click(object sender, EventArgs e)
@@ -200,10 +199,9 @@ public class BBS_leaveword : System.Web.UI.Page
                 TemName = TemName + hostIPs[i].ToString();
             }
             model.IP = TemName;
-            int NewCateID = model.CateID;
             if (B_GuestBook.AddTips(model))
             {
-                Response.Redirect("Default.aspx?CateID=" + NewCateID.ToString());
+                Response.Redirect("Default.aspx?CateID=" + model.CateID.ToString());
             }
         }
     }
@@ -224,8 +222,7 @@ public class BBS_leaveword : System.Web.UI.Page
             strWhere += " and Title like '%" + BaseClass.Htmlcode(txtName.Text).Replace("'", "''") + "%'";
         }
         strWhere += " order by Gid desc";
-        DataTable dt = new DataTable();
-        dt = B_GuestBook.GetCateWhere(strWhere);
+        DataTable dt = B_GuestBook.GetCateWhere(strWhere);
         if (dt != null)
         {
             this.Bind(dt);

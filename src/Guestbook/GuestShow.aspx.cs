@@ -68,8 +68,7 @@ public class BBS_GuestShow : System.Web.UI.Page
 
     public string GetUserName(string UserID)
     {
-        string strUserID = buser.SeachByID(DataConverter.CLng(UserID)).UserName;
-        return strUserID;
+        return buser.SeachByID(DataConverter.CLng(UserID)).UserName;
     }
 
     protected void Button1_Click(object sender, EventArgs e)
@@ -101,7 +100,6 @@ public class BBS_GuestShow : System.Web.UI.Page
             model.GDate = System.DateTime.Now;
             if (B_GuestBook.AddTips(model))
             {
-                string parentTitle = B_GuestBook.GetQuest(model.ParentID).Title;
                 Response.Write("<script>alert('发表回复成功')</script>");
                 Response.Redirect("GuestShow.aspx?GID=" + HdnGID.Value);
             }
