@@ -50,7 +50,7 @@ public class BBS_leaveword : System.Web.UI.Page
 
         if (!Page.IsPostBack)
         {
-            int ParentID = (string.IsNullOrEmpty(Request.QueryString["CateID"])) ? 0 : DataConverter.CLng(Request.QueryString["CateID"]);
+            int QueryCateID = (string.IsNullOrEmpty(Request.QueryString["CateID"])) ? 0 : DataConverter.CLng(Request.QueryString["CateID"]);
             DataTable dt = B_GuestBook.GetAllCate();
             string sTitle = "";
             string colText = "";
@@ -67,7 +67,7 @@ public class BBS_leaveword : System.Web.UI.Page
             Repeater1.DataSource = list;
             Repeater1.DataBind();
 
-            if (ParentID <= 0)
+            if (QueryCateID <= 0)
             {
                 sTitle += " <b>当前分类：</b>全部留言";
                 HdnCateID.Value = "0";
@@ -80,11 +80,11 @@ public class BBS_leaveword : System.Web.UI.Page
             }
             else
             {
-                M_GuestBookCate mCate = B_GuestBook.GetCate(ParentID);
+                M_GuestBookCate mCate = B_GuestBook.GetCate(QueryCateID);
                 if (!mCate.IsNull)
                 {
                     sTitle += "<b>当前分类：</b>" + mCate.CateName;
-                    HdnCateID.Value = ParentID.ToString();
+                    HdnCateID.Value = QueryCateID.ToString();
                     UCate.Style["display"] = "none";
                     LblCateName.Text = mCate.CateName;
                     TCateName.Style["display"] = "";
@@ -192,13 +192,13 @@ public class BBS_leaveword : System.Web.UI.Page
             model.Title = BaseClass.CheckInjection(TxtTTitle.Text.Trim());
             model.TContent = BaseClass.CheckInjection(TxtTContent.Value);
             model.GDate = System.DateTime.Now;
-            string TemName = "";
+            string strIP = "";
             IPAddress[] hostIPs = Dns.GetHostAddresses(Request.UserHostAddress);
             for (int i = 0; i < hostIPs.Length; i++)
             {
-                TemName = TemName + hostIPs[i].ToString();
+                strIP = strIP + hostIPs[i].ToString();
             }
-            model.IP = TemName;
+            model.IP = strIP;
             if (B_GuestBook.AddTips(model))
             {
                 Response.Redirect("Default.aspx?CateID=" + model.CateID.ToString());
@@ -237,7 +237,7 @@ public class BBS_leaveword : System.Web.UI.Page
         int currpage;
         int prevPage;
         int UpPage;
-        int Shiwei = -1;
+        int RequestedPage = -1;
         PagedDataSource objPds = new PagedDataSource();
         objPds.DataSource = dd.DefaultView;
         objPds.PageSize = 10;
@@ -246,18 +246,18 @@ public class BBS_leaveword : System.Web.UI.Page
         {
             if (dd.Rows.Count > objPds.PageSize)
             {
-                Shiwei = Math.Min(System.Convert.ToInt32(Request.Form["DropDownList1"]), (dd.Rows.Count + objPds.PageSize - 1) / objPds.PageSize);
+                RequestedPage = Math.Min(System.Convert.ToInt32(Request.Form["DropDownList1"]), (dd.Rows.Count + objPds.PageSize - 1) / objPds.PageSize);
             }
             else
             {
-                Shiwei = 1;
+                RequestedPage = 1;
             }
         }
         else
         {
-            Shiwei = System.Convert.ToInt32(Request.QueryString["CurrentPage"]);
+            RequestedPage = System.Convert.ToInt32(Request.QueryString["CurrentPage"]);
         }
-        currpage = Shiwei;
+        currpage = RequestedPage;
         if (currpage <= 0)
         {
             currpage = 1;
